@@ -1,0 +1,32 @@
+using UnityEngine;
+
+namespace Enemy
+{
+	public class AligatorPlatform : MonoBehaviour
+	{
+		Aligator aligator;
+
+		void Start ()
+		{
+		}
+
+		void OnCollisionEnter2D (Collision2D coll)
+		{
+			// The spawned "Aligator(Clone)" is looked up on each contact. Exit reuses the one
+			// found on entry.
+			aligator = transform.parent.FindChild ("Aligator(Clone)").GetComponent<Aligator> ();
+
+			if (coll.gameObject.tag == "Player") {
+				aligator.playerOnPlatform = true;
+			}
+		}
+
+		void OnCollisionExit2D (Collision2D coll)
+		{
+		
+			if (coll.gameObject.tag == "Player") {
+				aligator.playerOnPlatform = false;
+			}
+		}
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class IxnenoGizmoz : MonoBehaviour
+{
+    public float distanceActive = 3;
+}
