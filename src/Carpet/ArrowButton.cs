@@ -16,7 +16,7 @@ namespace Carpet
                 player = GameObject.FindGameObjectWithTag("Player");
                 pController = player.GetComponent<PlayerController>();
             }
-            if (direct == Direct.RIGHT)
+            if (direct == Direct.Right)
             {
                 pController.horizontal = 1;
             }
