@@ -56,7 +56,7 @@ namespace Carpet
         void DisableFire()
         {
             audio.Stop();
-            playerInFire = false;
+            playerInRange = false;
             // The next burst counts from the end of this one. With duration 1 and reload 3, there
             // is a burst every 4 s.
             currentTime = Time.time;

@@ -35,6 +35,8 @@ namespace UnityEngine
         /// <summary>Clears the scene, time, saved prefs, input and the scene build list.</summary>
         public static void Reset()
         {
+            // The old scene ends as in Unity (OnDisable, OnDestroy), so its scripts let go of static events.
+            foreach (GameObject g in objects.ToArray()) DestroyNow(g);
             objects.Clear(); pending.Clear(); coroutines.Clear(); invokes.Clear(); destroys.Clear(); exceptions.Clear();
             Time.time = Time.deltaTime = Time.unscaledTime = Time.unscaledDeltaTime = 0f;
             Time.timeScale = 1f; Time.frameCount = 0;
