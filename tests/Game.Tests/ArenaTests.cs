@@ -131,16 +131,10 @@ public class ArenaTests
     /// <summary>A boss arena trigger at x 8-12 with walls, bar, start point (9, 1), camera triggers and Points A (10, 3) and B (14, 3); the player then steps in.</summary>
     static BossManager BossArena(GameObject bus, AudioMixer mixer)
     {
-        var m = Level.Obj("Boss Manager", null, 10, 1).With<BossManager>();
+        var m = Level.BossArena(bus, 10, Level.Obj("Wall L", null, 8, 1), Level.Obj("Wall R", null, 12, 1));
         m.gameObject.Box(4, 2, true);
         m.gameObject.With<AudioSource>();
-        m.bus = bus;
         m.mixer = mixer;
-        m.walls = new[] { Level.Obj("Wall L", null, 8, 1), Level.Obj("Wall R", null, 12, 1) };
-        Level.Obj("Bar", Level.Obj("Canvas", m.gameObject)).With<Slider>();
-        Level.Obj("PlayerStartPositiom", m.gameObject, 9, 1);
-        Level.Obj("Influence", m.gameObject).With<ProCamera2DTriggerInfluence>();
-        Level.Obj("Zoom", m.gameObject).With<ProCamera2DTriggerZoom>();
         Level.Obj("Point A", m.gameObject, 10, 3);
         Level.Obj("Point B", m.gameObject, 14, 3);
         Host.Run(0.5f);

@@ -25,19 +25,6 @@ public class EnemyTests
         return g;
     }
 
-    /// <summary>A boss arena: BossManager with its bar, start point, camera triggers and one wall.</summary>
-    static BossManager Arena(GameObject bus)
-    {
-        var m = Level.Obj("Boss Manager").With<BossManager>();
-        m.bus = bus;
-        m.walls = new[] { Level.Obj("Wall") };
-        Level.Obj("Slider", Level.Obj("Canvas", m.gameObject)).With<Slider>();
-        Level.Obj("PlayerStartPositiom", m.gameObject);
-        Level.Obj("Influence", m.gameObject).With<ProCamera2DTriggerInfluence>();
-        Level.Obj("Zoom", m.gameObject).With<ProCamera2DTriggerZoom>();
-        return m;
-    }
-
     static GameObject Boss(string name, float x)
     {
         var b = Level.Prefab(name, "BusEnemy");
@@ -186,7 +173,7 @@ public class EnemyTests
         Level.Obj("Rig", o).With<Puppet2D_GlobalControl>();
         Level.Obj("groundCheck", o, 4, 0.4f);
         Level.Obj("center", o, 4, 1);
-        var m = Arena(o);
+        var m = Level.BossArena(o, 0, Level.Obj("Wall"));
         Host.Frame();
         m.AddBus();
         o = m.transform.Find("Ostrich(Clone)").gameObject;
@@ -228,7 +215,7 @@ public class EnemyTests
         var a = Boss("Aligator", 6);
         a.With<AligatorHealth>().coin = Coin();
         a.With<Aligator>();
-        var m = Arena(a);
+        var m = Level.BossArena(a, 0, Level.Obj("Wall"));
         var platform = Level.Obj("Platform", m.gameObject, 5, 0);
         platform.Box(2, 1);
         platform.With<AligatorPlatform>();

@@ -176,5 +176,18 @@ static class Level
         return p;
     }
 
+    /// <summary>A boss arena: BossManager with its walls, health bar, start point and camera triggers.</summary>
+    public static BossManager BossArena(GameObject bus, float x, params GameObject[] walls)
+    {
+        var m = Obj("Boss Manager", null, x, 1).With<BossManager>();
+        m.bus = bus;
+        m.walls = walls;
+        Obj("Bar", Obj("Canvas", m.gameObject)).With<Slider>();
+        Obj("PlayerStartPositiom", m.gameObject, x - 1, 1);
+        Obj("Influence", m.gameObject).With<ProCamera2DTriggerInfluence>();
+        Obj("Zoom", m.gameObject).With<ProCamera2DTriggerZoom>();
+        return m;
+    }
+
     public static GameObject Player { get { return GameObject.FindGameObjectWithTag("Player"); } }
 }
