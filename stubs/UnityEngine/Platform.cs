@@ -56,7 +56,7 @@ namespace UnityEngine
     {
         public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         public static bool quitRequested;
-        public static string bundleIdentifier = "com.game.carpet";
+        public static string bundleIdentifier = "com.example.game";
         public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
         public static void Quit() { quitRequested = true; }
         /// <summary>The host's part tells the scripts the app goes to the background or comes back.</summary>
