@@ -83,8 +83,7 @@ namespace UnityEngine
                 RunInvokes();
                 RunCoroutines();
                 Message("LateUpdate");
-                foreach (var d in destroys.ToArray())
-                    if (d.Value <= Time.time) { destroys.Remove(d); DestroyNow(d.Key); }
+                RunDestroys();
                 Input.EndFrame();
             }
             finally { inFrame = false; }
@@ -265,7 +264,13 @@ namespace UnityEngine
         {
             foreach (GameObject g in objects.ToArray())
                 if (g.inScene && g.transform.parent == null && !g.keepOnLoad) QueueDestroy(g, 0);
-            if (!inFrame) foreach (var d in destroys.ToArray()) if (d.Value <= Time.time) { destroys.Remove(d); DestroyNow(d.Key); }
+            if (!inFrame) RunDestroys();
+        }
+
+        static void RunDestroys()
+        {
+            foreach (var d in destroys.ToArray())
+                if (d.Value <= Time.time) { destroys.Remove(d); DestroyNow(d.Key); }
         }
 
         // ---- Instantiate ----
