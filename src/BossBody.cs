@@ -21,6 +21,7 @@ public class BossBody : MonoBehaviour {
 	}
 
 	void Attack () {
+		timer = 0f;
 		if (playerHealth.currentHealth > 0.0f) {
 			playerHealth.TakeDamage(attackDamage);
 		}

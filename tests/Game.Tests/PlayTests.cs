@@ -348,6 +348,16 @@ public class PlayTests
         Assert.Equal(106f, Hp.currentHealth);
         Host.Run(0.7f);
         Assert.False(fall);
+        Trig("Boss Body", 15, 1).With<BossBody>().timeBetweenAttacks = 1.5f;
+        Put(15, 1);
+        Host.Run(1.6f);
+        Assert.Equal(96f, Hp.currentHealth);
+        Host.Run(1.2f);
+        Assert.Equal(96f, Hp.currentHealth);
+        Host.Run(0.4f);
+        Assert.Equal(86f, Hp.currentHealth);
+        Put(6, 1);
+        Host.Run(0.4f);
 
         var bullet = Level.Prefab("Bullet");
         bullet.With<TrailRenderer>();
@@ -363,7 +373,7 @@ public class PlayTests
         c.bullet = bullet;
         c.bulletPos = canon.transform;
         Host.Run(1f);
-        Assert.Equal(96f, Hp.currentHealth);
+        Assert.Equal(76f, Hp.currentHealth);
 
         Put(12, 2);
         Host.Frame();
