@@ -30,6 +30,8 @@ namespace Enemy
 		{
 			if (!player) {
 				player = GameObject.FindGameObjectWithTag ("Player");
+				if (!player)
+					return;
 				playerHealth = player.GetComponent<PlayerHealth> ();
 			} else {
 				timer += Time.deltaTime;

@@ -14,9 +14,10 @@ namespace Enemy
 		{
 			// The spawned "Aligator(Clone)" is looked up on each contact. Exit reuses the one
 			// found on entry.
-			aligator = transform.parent.FindChild ("Aligator(Clone)").GetComponent<Aligator> ();
+			Transform spawned = transform.parent.FindChild ("Aligator(Clone)");
 
-			if (coll.gameObject.tag == "Player") {
+			if (spawned && coll.gameObject.tag == "Player") {
+				aligator = spawned.GetComponent<Aligator> ();
 				aligator.playerOnPlatform = true;
 			}
 		}
@@ -24,7 +25,7 @@ namespace Enemy
 		void OnCollisionExit2D (Collision2D coll)
 		{
 		
-			if (coll.gameObject.tag == "Player") {
+			if (aligator && coll.gameObject.tag == "Player") {
 				aligator.playerOnPlatform = false;
 			}
 		}

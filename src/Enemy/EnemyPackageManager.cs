@@ -71,6 +71,9 @@ namespace Enemy
 				for (int i = 0; i < enemyPos.Length; i++)
 				{
 					var pos = enemyPos[i];
+					// A marker whose enemy was killed stays empty.
+					if (enemysID[i] == "dead")
+						continue;
 
 					// The marker name picks the prefab index, and any other name uses enemy[0].
 					GameObject en = Instantiate(

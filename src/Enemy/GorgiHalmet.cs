@@ -38,7 +38,8 @@ namespace Enemy
             if (!player)
             {
                 player = GameObject.FindGameObjectWithTag("Player");
-                target = player.transform;
+                if (player)
+                    target = player.transform;
                 return;
             }
             grounded = Physics2D.Linecast(transform.position, groundCheck.position, 1 << LayerMask.NameToLayer("Ground"));

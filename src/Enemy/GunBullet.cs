@@ -47,6 +47,8 @@ namespace Enemy
         /// </summary>
         void Destroy()
         {
+            // A hit before rangeTime fades now, so the scheduled fade is dropped.
+            CancelInvoke("Destroy");
             iTween.ValueTo(gameObject, iTween.Hash("from", 1f, "to", 0f, "time", 0.3f, "onupdatetarget", gameObject, "onupdate", "tweenOnUpdateCallBack", "easetype", iTween.EaseType.easeOutQuad));
         }
         void tweenOnUpdateCallBack(float value)

@@ -72,6 +72,8 @@ namespace Enemy
 			// movement.
 			if (!player) {
 				player = GameObject.FindGameObjectWithTag ("Player");
+				if (!player)
+					return;
 				playerHealth = player.GetComponent<Carpet.PlayerHealth> ();
 				target = player.transform;
 			} else {

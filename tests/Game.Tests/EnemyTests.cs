@@ -71,8 +71,9 @@ public class EnemyTests
         pack.OnEnemyDead(swordId);
         Level.Player.transform.position = new Vector3(0, 1, 0);
         Host.Run(0.1f);
-        Assert.Equal("dead", t.GetChild(4).GetComponent<EnemyIdentify>().id);
-        Assert.Equal(gorgiId, t.GetChild(5).GetComponent<EnemyIdentify>().id);
+        // The killed sword stays dead.
+        Assert.Equal(5, t.childCount);
+        Assert.Equal(gorgiId, t.GetChild(4).GetComponent<EnemyIdentify>().id);
         // Without a player (dead) the pack clears too.
         Object.Destroy(Level.Player);
         Host.Run(0.1f);
@@ -157,6 +158,9 @@ public class EnemyTests
         Assert.False(s.GetComponent<Animator>().GetBool("walking"));
         if (kind == "Bow") Assert.Contains("bowAttack", s.GetComponent<Animator>().triggers);
         else Assert.True(PlayerHp <= 90);
+        // With the player gone, the soldier waits for the next one.
+        Object.Destroy(Level.Player);
+        Host.Run(0.2f);
         Assert.Empty(Host.exceptions);
     }
 
@@ -220,6 +224,11 @@ public class EnemyTests
         platform.Box(2, 1);
         platform.With<AligatorPlatform>();
         Host.Frame();
+        // The player touches the platform before the alligator comes.
+        Level.Player.transform.position = new Vector3(5, 1, 0);
+        Host.Run(0.2f);
+        Level.Player.transform.position = new Vector3(-5, 1, 0);
+        Host.Run(0.1f);
         m.AddBus();
         Level.Player.transform.position = new Vector3(5, 1, 0);
         Host.Run(1.5f);
