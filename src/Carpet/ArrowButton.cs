@@ -14,8 +14,8 @@ namespace Carpet
             if (!player)
             {
                 player = GameObject.FindGameObjectWithTag("Player");
-                pController = player.GetComponent<PlayerController>();
             }
+            pController = player.GetComponent<PlayerController>();
             if (direct == Direct.Right)
             {
                 pController.horizontal = 1;

@@ -116,6 +116,7 @@ namespace Carpet
 			// Removes the first object tagged "BusEnemy" after 0.1 s.
 			Destroy (GameObject.FindGameObjectWithTag ("BusEnemy"), 0.1f);
 			canvas.SetActive (false);
+			StopBossMusic ();
 		}
 
 		/// <summary>
@@ -132,6 +133,7 @@ namespace Carpet
 
 			proCamera2DTriggerInfluence.SetActive (false);
 			proCamera2DTriggerZoom.SetActive (false);
+			StopBossMusic ();
 		}
 
 		void OnTriggerEnter2D (Collider2D other)
@@ -192,7 +194,12 @@ namespace Carpet
 
         void StopBossMusic()
         {
+            // Only music that the entry started is stopped; with music off nothing was faded.
+            if (!audio || !audio.isPlaying)
+                return;
             audio.Stop();
+            // The boss track goes back to silent, so the next entry plays it again.
+            ChnageBossVolume(-80);
             // Reverses the background fade, from -50 back to -7 dB.
             iTween.ValueTo(gameObject, iTween.Hash("from", -50f, "to", -7f, "time", 1f, "onupdatetarget", gameObject, "onupdate", "ChnageBackgroundVolume", "easetype", iTween.EaseType.linear, "ignoretimeScale", true));
         }

@@ -26,7 +26,8 @@ namespace Carpet
             if (!player) //if the player is not in the scene
             {
                 // Returns after the lookup, so the parts are checked from the next step.
-                player = GameObject.FindGameObjectWithTag("Player").transform;
+                if (GameObject.FindGameObjectWithTag("Player"))
+                    player = GameObject.FindGameObjectWithTag("Player").transform;
                 return;
             }
             for (int i = 0; i < parts.Length; i++)

@@ -37,6 +37,9 @@ namespace Carpet{
 					// Matching is by GameObject name, so renaming a button in the scene breaks it.
 					switch (hit.collider.name) {
 					case "Play Button":
+						// Once the level canvas shows, the chains are already hidden.
+						if (canvas.activeSelf)
+							break;
 						canvas.SetActive (true);
                         GameObject.Find("Chains Holder").SetActive(false);
                         GameObject.Find("Chains Holder (1)").SetActive(false);

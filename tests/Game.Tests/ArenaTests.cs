@@ -287,6 +287,13 @@ public class ArenaTests
         Assert.False(canvas.activeSelf);
         Assert.Null(Child(m, "Boss(Clone)"));
         Assert.True(Triggers(m));
+        // The boss music stops and the level's music comes back.
+        Assert.False(m.GetComponent<AudioSource>().isPlaying);
+        Host.Run(1f);
+        mixer.GetFloat("bossVolume", out boss);
+        mixer.GetFloat("backgroundVolume", out background);
+        Assert.Equal(-80f, boss);
+        Assert.Equal(-7f, background);
         Assert.Empty(Host.exceptions);
     }
 
