@@ -18,4 +18,15 @@ public class ActiveManagement : MonoBehaviour {
     {
         spriteRenderer.enabled = true;
     }
+    /// <summary>
+    /// A disabled renderer gets no OnBecameVisible, so its way back into the camera's view is
+    /// checked here.
+    /// </summary>
+    void Update()
+    {
+        if (!spriteRenderer.enabled && new Rect(0f, 0f, Screen.width, Screen.height).Contains(Camera.main.WorldToScreenPoint(transform.position)))
+        {
+            OnBecameVisible();
+        }
+    }
 }

@@ -139,6 +139,8 @@ public class ArenaLeaderboard : MonoBehaviour
     {
         var gameObject = new GameObject("Space");
         GameObject go = Instantiate(gameObject) as GameObject ;
+        // The template itself is not kept.
+        Destroy(gameObject);
         RectTransform rt = go.AddComponent<RectTransform>();
         rt.sizeDelta = new Vector2(10, 60);
         go.transform.SetParent(content.transform,false);

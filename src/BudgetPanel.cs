@@ -17,8 +17,6 @@ public class BudgetPanel : MonoBehaviour
             PlayerPrefs.SetInt("key", 20);
             PlayerPrefs.SetInt("firstTime", 1);
         }
-		Store.onStoreClosed +=  OnStoreClosed;
-		FreeKey.onFreeKeyClosed += OnStoreClosed;
 		rectTransform = GetComponent<RectTransform>();
 		keyTxt.text  = PlayerPrefs.GetInt("key",20).ToString();
         puzzleTxt.text = PlayerPrefs.GetInt("puzzleCount", 0).ToString();
@@ -44,6 +42,12 @@ public class BudgetPanel : MonoBehaviour
         return result;
     }
 	
+	void OnEnable()
+	{
+		Store.onStoreClosed +=  OnStoreClosed;
+		FreeKey.onFreeKeyClosed += OnStoreClosed;
+	}
+
 	void OnDisable()
 	{
 		Store.onStoreClosed -=  OnStoreClosed;

@@ -78,7 +78,8 @@ public class CloudWithLightning : MonoBehaviour
         anim.SetBool("lightning", true);
         lightning.enabled = true;
         var tempPos = Random.RandomRange(-attackRange, attackRange);
-        player = GameObject.FindGameObjectWithTag("Player").transform;
+        if (GameObject.FindGameObjectWithTag("Player"))
+            player = GameObject.FindGameObjectWithTag("Player").transform;
         // The bolt end x lies within attackRange either side of the cloud, e.g. ±5 units. Its y
         // stays at the marker's height.
         endLightningPos.position = new Vector3(transform.position.x + tempPos, endLightningPos.position.y);

@@ -53,11 +53,10 @@ public class DestructionBridge : MonoBehaviour
             isDestruction = false;
             // The collider comes back at the start of the fade-in, while alpha is still 0.
             boxCollider.enabled = true;
-            // The platform returns at half opacity, not full.
             iTween.ValueTo(gameObject,
                 iTween.Hash(
                     "from", 0,
-                    "to", 0.5f,
+                    "to", 1,
                     "time", destructionTime,
                     "onupdatetarget", gameObject,
                     "onupdate", "FadeInPlatform",

@@ -32,7 +32,7 @@ public class DropBox : MonoBehaviour
             player = GameObject.FindGameObjectWithTag("Player");
         }
         // Only horizontal distance counts, so height is ignored.
-        if (Mathf.Abs(player.transform.position.x - transform.position.x) > range)
+        if (!player || Mathf.Abs(player.transform.position.x - transform.position.x) > range)
             return;
         OpenDoor();
         GameObject inst = Instantiate(kamva, transform.position, transform.rotation);

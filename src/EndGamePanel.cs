@@ -30,8 +30,8 @@ public class EndGamePanel : MonoBehaviour
 
         // Stars: 1 base, +1 for at least 95% of coins, +1 for leaving at most one enemy alive, so
         // the range is 1 to 3. The integer math truncates: 19 of 20 coins is 95%, but 18 of 19 is
-        // 94%. A coinLenght of 0 would divide by zero.
-        if ((gm.coinCount * 100 / gm.coinLenght) >= 95)
+        // 94%. A level without coins (coinLenght 0) gives the coin star.
+        if (gm.coinLenght == 0 || (gm.coinCount * 100 / gm.coinLenght) >= 95)
             star++;
         if (gm.enemyLenght - gm.enemyCount <= 1)
             star++;

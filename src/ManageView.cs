@@ -24,7 +24,8 @@ public class ManageView : MonoBehaviour
         if (!player)
         {
             // Finding waits a tick, so the first real check comes half a second later.
-            player = GameObject.FindGameObjectWithTag("Player").transform;
+            if (GameObject.FindGameObjectWithTag("Player"))
+                player = GameObject.FindGameObjectWithTag("Player").transform;
             return;
         }
 

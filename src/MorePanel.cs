@@ -51,6 +51,8 @@ public class MorePanel : MonoBehaviour {
 	}
 
 	public void MusicClicked(){
+		// A fade still running from the last click stops, so the newest one ends last.
+		iTween.Stop (gameObject);
 		if (music) {
 			PlayerPrefs.SetInt ("music", 0);
 			musicImg.sprite = musicSprite [1];

@@ -16,7 +16,8 @@ public class OpenDoor : MonoBehaviour
 
     void OnCollisionEnter2D(Collision2D coll)
     {
-        if (coll.gameObject.tag == "Player")
+        // One showing at a time: a touch while it runs would reach obj after its removal.
+        if (coll.gameObject.tag == "Player" && !IsInvoking("ChangeTargetToPlayer"))
         {
             player = coll.gameObject.transform;
             // Destroys after 3 seconds, before the camera returns at 4, so its removal is seen.

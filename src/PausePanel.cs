@@ -57,6 +57,8 @@ public class PausePanel : MonoBehaviour {
 	}
 
 	public void PauseButtonClick(){
+		// The fades of the last click stop here, so they can't pull against the new ones.
+		iTween.Stop (gameObject);
 		if (!pause) {
 			// timeScale 0 freezes the game, so every tween here sets ignoretimeScale or it would
 			// never move.
@@ -89,9 +91,6 @@ public class PausePanel : MonoBehaviour {
 				"easetype", iTween.EaseType.linear,
 				"ignoretimeScale", true));
 		} else {
-			// masterVolume is set to 0 at once before the fade from the read value. The read may
-			// therefore already return 0, making the fade a no-op.
-			mixer.SetFloat ("masterVolume", 0);
 			Time.timeScale = 1;
 			pauseBtn.image.sprite = pauseSprite;
 		

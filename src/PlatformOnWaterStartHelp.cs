@@ -22,7 +22,8 @@ public class PlatformOnWaterStartHelp : MonoBehaviour
     {
         if (!player)
         {
-            player = GameObject.FindGameObjectWithTag("Player").transform;
+            if (GameObject.FindGameObjectWithTag("Player"))
+                player = GameObject.FindGameObjectWithTag("Player").transform;
             return;
         }
     }

@@ -31,7 +31,7 @@ public class PlayerMovment : MonoBehaviour
         puppet = transform.GetChild(0).GetComponent<Puppet2D_GlobalControl>();
     }
 
-    void FixedUpdate()
+    void Update()
     {
         foreach (Touch touch in Input.touches)
         {
@@ -69,7 +69,7 @@ public class PlayerMovment : MonoBehaviour
                     anim.SetBool("run", false);
                 }
             }
-            else
+            else if (moveTouch.fingerId == touch.fingerId)
             {
                 anim.SetBool("run", false);
             }
@@ -97,7 +97,7 @@ public class PlayerMovment : MonoBehaviour
                     }
                 }
             }
-            else
+            else if (moveTouch.fingerId == touch.fingerId)
             {
                 playeRigibody.bodyType = RigidbodyType2D.Dynamic;
                 anim.SetBool("ladder", false);

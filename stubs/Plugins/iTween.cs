@@ -1,5 +1,5 @@
 // Stands in for the iTween tweening plug-in, with the members the game's scripts call: Hash,
-// ValueTo, MoveTo, RotateTo and EaseType. Each call adds an iTween script to the target that
+// ValueTo, MoveTo, RotateTo, Stop and EaseType. Each call adds an iTween script to the target that
 // tweens frame by frame and removes itself when done; ValueTo sends each value to the onupdate
 // method by name, the last one exactly "to".
 using System;
@@ -61,6 +61,16 @@ public class iTween : MonoBehaviour
         tween.start = target.transform.eulerAngles;
         // Turns the short way round on each axis.
         tween.end = tween.start + new Vector3(Turn(tween.start.x, rotation.x), Turn(tween.start.y, rotation.y), Turn(tween.start.z, rotation.z));
+    }
+
+    /// <summary>Ends every tween running on the target; none sends another value.</summary>
+    public static void Stop(GameObject target)
+    {
+        foreach (iTween tween in target.GetComponents<iTween>())
+        {
+            tween.enabled = false;
+            Destroy(tween);
+        }
     }
 
     static float Turn(float from, float to)

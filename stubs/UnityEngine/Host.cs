@@ -27,6 +27,7 @@ namespace UnityEngine
         static List<InvokeCall> invokes = new List<InvokeCall>();
         static List<KeyValuePair<Object, float>> destroys = new List<KeyValuePair<Object, float>>();
         static bool inFrame;
+        static float fixedPending;
         /// <summary>Exceptions thrown by scripts; the engine logs them and goes on, as Unity does.</summary>
         public static List<Exception> exceptions = new List<Exception>();
 
@@ -39,7 +40,7 @@ namespace UnityEngine
             foreach (GameObject g in objects.ToArray()) DestroyNow(g);
             objects.Clear(); pending.Clear(); coroutines.Clear(); invokes.Clear(); destroys.Clear(); exceptions.Clear();
             Time.time = Time.deltaTime = Time.unscaledTime = Time.unscaledDeltaTime = 0f;
-            Time.timeScale = 1f; Time.frameCount = 0;
+            Time.timeScale = 1f; Time.frameCount = 0; fixedPending = 0f;
             UnityEngine.SceneManagement.SceneManager.Reset();
             PlayerPrefs.DeleteAll();
             Input.Clear();
@@ -67,18 +68,23 @@ namespace UnityEngine
                 Time.frameCount++;
                 Time.unscaledDeltaTime = dt; Time.unscaledTime += dt;
                 Time.deltaTime = dt * Time.timeScale; Time.time += Time.deltaTime;
-                Time.fixedDeltaTime = Time.deltaTime;
+                fixedPending += Time.deltaTime;
                 foreach (Behaviour b in pending.ToArray()) { pending.Remove(b); Refresh(b); }
                 foreach (Behaviour b in Live(false)) if (!b.started && b.enabledCalled)
                     {
                         b.started = true;
                         if (Call(b, "Start") is IEnumerator e) StartCoroutine((MonoBehaviour)b, e);
                     }
-                if (Time.timeScale > 0)
+                // As in Unity, a frame runs as many fixed steps of fixedDeltaTime as its game time
+                // holds: none at timeScale 0 or on a short frame, and Time.deltaTime is the step inside.
+                float frameDelta = Time.deltaTime;
+                Time.deltaTime = Time.fixedDeltaTime;
+                for (; fixedPending >= Time.fixedDeltaTime - 1e-5f; fixedPending -= Time.fixedDeltaTime)
                 {
                     Message("FixedUpdate");
-                    Physics2D.Simulate(Time.deltaTime);
+                    Physics2D.Simulate(Time.fixedDeltaTime);
                 }
+                Time.deltaTime = frameDelta;
                 Message("Update");
                 RunInvokes();
                 RunCoroutines();

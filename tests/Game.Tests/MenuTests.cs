@@ -360,6 +360,9 @@ public class MenuTests
         Assert.Equal(2f, blur.radius);
         Assert.Equal(-12f, Volume(mixer, "masterVolume"));
         Input.PressKey(KeyCode.Escape);
+        Host.Frame();
+        // Resuming fades the volume back up from -12.
+        Assert.InRange(Volume(mixer, "masterVolume"), -12f, -6f);
         Host.Run(1f);
         Assert.Equal(1f, Time.timeScale);
         Assert.Same(pause.pauseSprite, btn.image.sprite);

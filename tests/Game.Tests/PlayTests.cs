@@ -48,8 +48,9 @@ public class PlayTests
         var player = Level.Player;
         var body = player.GetComponent<Rigidbody2D>();
         var anim = player.GetComponentInChildren<Animator>();
+        // The touch begins on a short frame that runs no fixed step.
         Swipe(TouchPhase.Began, 100, 100);
-        Host.Frame();
+        Host.Frame(0.01f);
         Swipe(TouchPhase.Moved, 40, 100);
         Host.Run(1f);
         Assert.Equal(-5f, player.transform.position.x, 1);
@@ -59,7 +60,8 @@ public class PlayTests
         Assert.Equal(-5f, player.transform.position.x, 1);
         Assert.False(anim.GetBool("run"));
 
-        Swipe(TouchPhase.Moved, 100, 200);
+        // A second finger on a right-side button leaves the climb alone.
+        Input.touches = new[] { new Touch { position = new Vector2(100, 200), phase = TouchPhase.Moved }, new Touch { fingerId = 1, position = new Vector2(1000, 100), phase = TouchPhase.Stationary } };
         Host.Run(0.6f);
         Assert.Equal(RigidbodyType2D.Kinematic, body.bodyType);
         Assert.True(anim.GetBool("ladder"));
@@ -266,6 +268,8 @@ public class PlayTests
     {
         Assert.Equal("1 1 18/19", Stars(18, 19, 3, 5, 1));
         Assert.Equal("2 3 ", Stars(19, 20, 3, 5, 3));
+        // A level without coins gives the coin star.
+        Assert.Equal("2 2 0/0", Stars(0, 0, 3, 5, 1));
     }
 
     [Fact]
@@ -443,7 +447,7 @@ public class PlayTests
         Assert.False(stone);
         Host.Run(2.6f);
         Assert.True(bridge.GetComponent<BoxCollider2D>().enabled);
-        Assert.Equal(0.5f, bridge.GetComponent<SpriteRenderer>().color.a);
+        Assert.Equal(1f, bridge.GetComponent<SpriteRenderer>().color.a);
         Assert.False(plat.GetComponent<BoxCollider2D>().isTrigger);
         Assert.Equal(1f, plat.GetComponent<SpriteRenderer>().color.a);
         Assert.Empty(Host.exceptions);
@@ -524,16 +528,15 @@ public class PlayTests
         var sky = Level.Obj("Sky Way", null, 0, 10);
         var bottom = Trig("Bottom", 5, 1).With<ManageBottomSkyWay>();
         bottom.skyWay = sky;
-        var tree = Level.Obj("Tree");
+        var tree = Level.Obj("Tree", null, 12, 1);
         var sprite = tree.With<SpriteRenderer>();
         tree.With<ActiveManagement>();
         Host.Run(1.2f);
         Assert.True(near.activeSelf);
         Assert.False(far.activeSelf);
         tree.SendMessage("OnBecameInvisible");
+        Host.Frame();
         Assert.False(sprite.enabled);
-        tree.SendMessage("OnBecameVisible");
-        Assert.True(sprite.enabled);
         Put(5, 1);
         Host.Frame();
         Assert.False(sky.activeSelf);
@@ -541,6 +544,8 @@ public class PlayTests
         Host.Run(1f);
         Assert.False(near.activeSelf);
         Assert.True(far.activeSelf);
+        // Back in the camera's view, the tree shows again.
+        Assert.True(sprite.enabled);
         Assert.Empty(Host.exceptions);
     }
 
